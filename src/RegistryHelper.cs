@@ -22,10 +22,9 @@ namespace CommonCA
                     string strPreviousInstallationString = string.Empty;
 
 
-                    int instanceId = -1;
                     // An empty or non-numeric InstanceId throws here, so the whole lookup and
                     // property logging are skipped and only the error and End lines are logged.
-                    instanceId = Convert.ToInt32(msi.GetProperty("InstanceId"));
+                    int instanceId = Convert.ToInt32(msi.GetProperty("InstanceId"));
                     // InstanceId 0, 1 and 2 map to ISACTIONPROP1, 2 and 3; any other value leaves
                     // the previous product code empty.
                     switch (instanceId)
